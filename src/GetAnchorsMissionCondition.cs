@@ -1,0 +1,10 @@
+public class GetAnchorsMissionCondition : MissionConditionBase
+{
+	public override void Init ()
+	{
+		base.Init ();
+
+		// Each anchor count report is checked against conditionCount.
+		StatisticManager.OnGetAnchors += CheckoutMission;
+	}
+}

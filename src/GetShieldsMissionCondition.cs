@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class GetShieldsMissionCondition : MissionConditionBase
+{
+	[SerializeField]
+	private ShieldsMissionType shieldsMissionType;
+
+	public override void Init()
+	{
+		base.Init();
+
+		// TakeShield counts shields picked up. Any other type counts shields picked up while
+		// already shielded.
+		if (shieldsMissionType == ShieldsMissionType.TakeShield)
+		{
+			StatisticManager.OnGetShields += CheckoutMission;
+		}
+		else
+		{
+			StatisticManager.OnGetShieldUsingShield += CheckoutMission;
+		}
+	}
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class LocalizationFontController : MonoBehaviour
+{
+    public static LocalizationFontController Instance;
+
+    [SerializeField]
+    private Font cyrillicFont; // for Russian / Ukrainian / BG localization
+    [SerializeField]
+    private Font latinFont; // for French / German / Italian / Polish /Spainish / Turkey / English
+
+    [SerializeField]
+    private Font chineseFont;
+
+    void Awake()
+    {
+        // Persistent singleton: later copies destroy their own GameObject.
+        if (Instance == null) { Instance = this; }
+        else if (Instance != this) { Destroy(gameObject); }
+        DontDestroyOnLoad(gameObject);
+    }
+
+    public Font CurrentFont
+    {
+        get
+        {
+            // Only the Russian setting selects cyrillicFont. Every other language gets latinFont,
+            // and this getter never returns chineseFont.
+            if (LocalizationManager.Instance.GetDefaultLanguage().Equals("MS_Settings_Languages_russian"))
+            {
+                return cyrillicFont;
+            }
+            else
+            {
+                return latinFont;
+            }
+        }
+    }
+}

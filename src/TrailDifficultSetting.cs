@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using System;
+
+/// <summary>
+/// Serializable for Unity. Copying this struct still shares one AvailableDifficulties list.
+/// </summary>
+[Serializable]
+public struct TrailDifficultSetting
+{
+    public float StartPoints;
+    public List<Difficulty> AvailableDifficulties;
+}
