@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using CustomTools.Extensions.Core.Array;
-using CustomTools.Extensions.Core.Vector3D;
-using CustomTools.Extensions.Core.Random;
 using CustomTools.Extensions.Core.Action;
 
 /// <summary>
@@ -585,7 +583,7 @@ public class GameController : MonoBehaviour
 
     public void AddShip(int shipNumber)
     {
-
+        BoatManager.Instanse.GetBoat(shipNumber).Unlock();
     }
 
     /// <summary>

@@ -9,9 +9,9 @@ public class GetShieldsMissionCondition : MissionConditionBase
 	{
 		base.Init();
 
-		// TakeShield counts shields picked up. Any other type counts shields picked up while
+		// Normal counts shields picked up. Any other type counts shields picked up while
 		// already shielded.
-		if (shieldsMissionType == ShieldsMissionType.TakeShield)
+		if (shieldsMissionType == ShieldsMissionType.Normal)
 		{
 			StatisticManager.OnGetShields += CheckoutMission;
 		}

@@ -26,7 +26,7 @@ public class LocalizationFontController : MonoBehaviour
         {
             // Only the Russian setting selects cyrillicFont. Every other language gets latinFont,
             // and this getter never returns chineseFont.
-            if (LocalizationManager.Instance.GetDefaultLanguage().Equals("MS_Settings_Languages_russian"))
+            if (LocalizationManager.Instance.LocaleValue.Equals("MS_Settings_Languages_russian"))
             {
                 return cyrillicFont;
             }

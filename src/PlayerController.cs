@@ -311,7 +311,7 @@ public class PlayerController : MonoBehaviour
     public string CurrentTailName
     {
         get{
-            return "Something wrong";
+            return currentTailName;
         }
     }
 
