@@ -30,7 +30,18 @@ public class Handwheel : GuiBase
     {
         base.Start();
         guiHandWheel.SetUpHandWheelSpriteAtStart(gameController.GetPlayerBoat().HandwheelSprite);
-        gameController.PlayerBoatHasBeenUpdated.AddListener(boat => guiHandWheel.SetUpHandWheelSprite(boat.HandwheelSprite));
+        gameController.PlayerBoatHasBeenUpdated.AddListener(ChangeHandWheelSprite);
+    }
+
+    /// <summary>
+    /// A hidden wheel cannot play the pop-in, so it only takes the sprite.
+    /// </summary>
+    private void ChangeHandWheelSprite(Boat boat)
+    {
+        if (guiHandWheel.gameObject.activeInHierarchy)
+            guiHandWheel.SetUpHandWheelSprite(boat.HandwheelSprite);
+        else
+            guiHandWheel.SetUpHandWheelSpriteAtStart(boat.HandwheelSprite);
     }
 
     private void Update()
