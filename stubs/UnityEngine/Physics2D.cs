@@ -30,7 +30,7 @@ namespace UnityEngine
         [SerializeField]
         private Vector2 m_Offset;
         [SerializeField]
-        private Vector2 m_Size = Vector2.one;
+        private Vector2 m_Size = new Vector2(1, 1);
 
         public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
         public Vector2 offset { get => m_Offset; set => m_Offset = value; }
@@ -56,17 +56,11 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        internal Collision2D(Collider2D collider, Collider2D otherCollider)
-        {
-            this.collider = collider;
-            this.otherCollider = otherCollider;
-        }
+        internal Collision2D(Collider2D collider) { this.collider = collider; }
 
         public Collider2D collider { get; }
-        public Collider2D otherCollider { get; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
 
     public struct RaycastHit2D
@@ -151,7 +145,7 @@ namespace UnityEngine
                 return;
             bool trigger = self.isTrigger || other.isTrigger;
             string message = (trigger ? "OnTrigger" : "OnCollision") + (first ? "Enter2D" : "Stay2D");
-            object argument = trigger ? (object)other : new Collision2D(other, self);
+            object argument = trigger ? (object)other : new Collision2D(other);
             Engine.SendToObject(self.gameObject, message, argument);
             var body = self.attachedRigidbody;
             if (body != null && body.gameObject != self.gameObject)

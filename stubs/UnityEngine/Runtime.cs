@@ -20,7 +20,6 @@ namespace UnityEngine
 
         public static float timeScale { get => scale; set => scale = Mathf.Max(0f, value); }
         public static float deltaTime { get; private set; } = frameTime;
-        public static float unscaledDeltaTime => frameTime;
         public static float time => (float)timeAsDouble;
         public static float unscaledTime => (float)realtimeAsDouble;
         public static float realtimeSinceStartup => (float)realtimeAsDouble;
@@ -132,14 +131,11 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value;
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 
     public sealed class TextAsset : Object
     {
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text)) { }
         internal TextAsset(byte[] bytes) { this.bytes = bytes; }
 
         public byte[] bytes { get; }
@@ -214,7 +210,6 @@ namespace UnityEngine
         private float m_OrthographicSize = 5f;
 
         public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
-        public bool orthographic => true;
 
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled);
 
