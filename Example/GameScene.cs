@@ -108,8 +108,9 @@ public static partial class Scenes
 
     /// <summary>
     /// A river section 20 units long from its origin (the start section also reaches 16 units below it, where the
-    /// boat waits for the start): banks, a trigger naming it, barrel points, a shield, anchors, lilies, the police
-    /// path and the end point where the next section starts. Harder sections are narrower.
+    /// boat waits for the start, and is closed there by a bank): banks, a trigger naming it, barrel points, a shield,
+    /// anchors, lilies, the police path from its bottom, so that the police start behind the boat, and the end point
+    /// where the next section starts. Harder sections are narrower.
     /// </summary>
     private static T Section<T>(string name, Transform holder, Difficulty difficulty, bool start, BarrelController[] barrelPrefabs) where T : Tail
     {
@@ -127,12 +128,14 @@ public static partial class Scenes
             bank.AddComponent<BoxCollider2D>().size = new Vector2(2, 20 - bottom);
             Add<LilyController>(Sprite("Lily", t, side * (halfWidth - 0.4f), 5 + 8 * (side + 1) / 2), ("startScale", Vector3.one), ("endScale", Vector3.one * 1.15f), ("length", 0.15f));
         }
+        if (start)
+            Sprite("RiverHead", t, 0, bottom - 1, "Coast").AddComponent<BoxCollider2D>().size = new Vector2(2 * halfWidth + 4, 2);
         bool demo = typeof(T) == typeof(DemoTail);
         var barrelPoints = start || demo ? new Transform[0] : new[] { (-1.2f, 6f), (1.2f, 10f), (0f, 14f), (-0.8f, 18f) }.Select(p => Point("BarrelPoint", t, p.Item1, p.Item2)).ToArray();
         var tail = Add<T>(section, ("difficulty", difficulty), ("barrelPoints", barrelPoints), ("barrelPrefabs", barrelPrefabs),
             ("shield", demo ? null : Sprite("Shield", t, 0, 8, "Shield", 0.8f)),
             ("anchors", demo ? new GameObject[0] : new[] { (0f, 3f), (1.2f, 12f), (-1f, 16f) }.Select(p => Sprite("Anchor", t, p.Item1, p.Item2, "Anchor", 0.6f)).ToArray()),
-            ("policePoints", demo ? new Transform[0] : Enumerable.Range(0, (int)(20 - bottom) / 4).Select(i => Point("PolicePoint", t, 0, bottom + 2 + 4 * i)).ToArray()),
+            ("policePoints", demo ? new Transform[0] : Enumerable.Range(0, (int)(20 - bottom) / 4).Select(i => Point("PolicePoint", t, 0, bottom + 4 * i)).ToArray()),
             ("endPoint", Point("EndPoint", t, 0, 20)));
         if (demo)
             Set(tail, ("demoPoints", Enumerable.Range(0, 10).Select(i => Point("DemoPoint", t, 0.8f * Mathf.Sin(i), 1 + 2 * i)).ToArray()));

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): 2D physics reduced to what the game's scripts need. Every
 // collider is an axis-aligned box of `size` around its transform's position plus `offset`; bodies do not move by
-// themselves; overlaps send Unity's collision and trigger messages.
+// themselves; overlaps send Unity's collision and trigger messages, and a dynamic body is pushed out of the solid
+// colliders that have no body, as Unity's solver keeps it out of them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -107,6 +108,9 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
 
+        /// <summary>Colliders this close count as touching, as in Unity.</summary>
+        private const float contactOffset = 0.01f;
+
         private static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
         /// <summary>Stand-in: hits every active collider on the mask whose box holds the origin (the game casts along -Z).</summary>
@@ -129,14 +133,26 @@ namespace UnityEngine
                 foreach (var other in all)
                 {
                     var otherBody = other.attachedRigidbody;
-                    if (otherBody == body || next.Contains((other, collider)) || !collider.isActiveAndEnabled || !other.isActiveAndEnabled || !collider.Box.Overlaps(other.Box))
+                    var box = collider.Box;
+                    var touching = new Rect(box.x - contactOffset, box.y - contactOffset, box.width + 2 * contactOffset, box.height + 2 * contactOffset);
+                    if (otherBody == body || next.Contains((other, collider)) || !collider.isActiveAndEnabled || !other.isActiveAndEnabled || !touching.Overlaps(other.Box))
                         continue;
                     bool first = !contacts.Contains((collider, other)) && !contacts.Contains((other, collider));
                     next.Add((collider, other));
                     Notify(collider, other, first);
                     Notify(other, collider, first);
+                    if (body.bodyType == RigidbodyType2D.Dynamic && otherBody == null && !collider.isTrigger && !other.isTrigger && other.isActiveAndEnabled)
+                        PushOut(body.transform, collider.Box, other.Box);
                 }
             contacts = next;
+        }
+
+        /// <summary>Moves the body the shorter way out of the other box, leaving the two touching.</summary>
+        private static void PushOut(Transform body, Rect box, Rect other)
+        {
+            float dx = other.xMax - box.xMin < box.xMax - other.xMin ? Mathf.Max(0, other.xMax - box.xMin) : -Mathf.Max(0, box.xMax - other.xMin);
+            float dy = other.yMax - box.yMin < box.yMax - other.yMin ? Mathf.Max(0, other.yMax - box.yMin) : -Mathf.Max(0, box.yMax - other.yMin);
+            body.position += Mathf.Abs(dx) < Mathf.Abs(dy) ? new Vector3(dx, 0) : new Vector3(0, dy);
         }
 
         private static void Notify(Collider2D self, Collider2D other, bool first)

@@ -106,7 +106,7 @@ namespace UnityEngine
 
         internal static void Log(LogType type, string message, string stackTrace = "")
         {
-            Console.WriteLine(type == LogType.Log ? message : type + ": " + message);
+            Console.WriteLine(type == LogType.Log ? message : type + ": " + message + (type == LogType.Exception ? "\n" + stackTrace : ""));
             logMessageReceived?.Invoke(message, stackTrace, type);
         }
     }
