@@ -11,8 +11,8 @@ public class GameTests
     public void LoadingScreen_TurnsTheWheelFadesInTheWaitTextAndOpensTheGameAfterThreeSeconds()
     {
         Play.Load(0);
-        var wheel = Object.FindObjectsOfType<Transform>().First(t => t.name == "Wheel");
-        var waitText = Object.FindObjectsOfType<CanvasGroup>().First(c => c.name == "WaitText");
+        var wheel = Play.Named<Transform>("Wheel");
+        var waitText = Play.Named<CanvasGroup>("WaitText");
         Play.Wait(1);
         var angle = wheel.eulerAngles.z;
         Assert.NotEqual(0, angle);

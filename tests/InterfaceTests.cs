@@ -6,10 +6,6 @@ using Xunit;
 
 public class InterfaceTests
 {
-    private static Button Button(string name) => Object.FindObjectsOfType<Button>().First(b => b.name == name);
-
-    private static T Named<T>(string name) where T : Component => Object.FindObjectsOfType<T>().First(c => c.name == name);
-
     [Fact]
     public void DebugPanel_ShowsAndChangesRotationAndDelay_ShowsAds_AndTheirReadiness()
     {
@@ -27,8 +23,8 @@ public class InterfaceTests
         Assert.Equal(1, Play.Count("interstitial shown"));
         Assert.Equal(1, Play.Count("rewarded video shown"));
         Play.Press("NoAds");
-        Assert.False(Button("Interstitial").enabled);
-        Assert.True(Button("Rewarded").enabled);
+        Assert.False(Play.Named<Button>("Interstitial").enabled);
+        Assert.True(Play.Named<Button>("Rewarded").enabled);
         Assert.Empty(Play.Errors);
     }
 
@@ -37,7 +33,7 @@ public class InterfaceTests
     {
         Play.Load();
         Play.Wait(1);
-        var button = Button("RotationUp");
+        var button = Play.Named<Button>("RotationUp");
         var press = button.GetComponent<GuiButton>();
         var click = Play.Find<SoundController>().GetComponentsInChildren<AudioSource>().First(s => s.name == "ButtonClick");
 
@@ -45,7 +41,7 @@ public class InterfaceTests
         Play.Wait(0.2f);
         Assert.Equal(0.9f, button.transform.localScale.x, 3);
         Play.Wait(4);
-        Assert.False(Button("Play").interactable);
+        Assert.False(Play.Named<Button>("Play").interactable);
         Assert.True(button.interactable);
 
         press.OnPointerUp(new PointerEventData());
@@ -53,9 +49,9 @@ public class InterfaceTests
         Assert.True(click.isPlaying);
         Play.Wait(2.9f);
         Assert.Equal(1f, button.transform.localScale.x, 3);
-        Assert.False(Button("Play").interactable);
+        Assert.False(Play.Named<Button>("Play").interactable);
         Play.Wait(0.2f);
-        Assert.True(Button("Play").interactable);
+        Assert.True(Play.Named<Button>("Play").interactable);
         Assert.Empty(Play.Errors);
     }
 
@@ -73,14 +69,14 @@ public class InterfaceTests
         Assert.InRange(heights.Max() - heights.Min(), 0.1f, 0.16f);
 
         Device.Press("Play");
-        var score = Named<Text>("Score");
+        var score = Play.Named<Text>("Score");
         Assert.True(score.color.a < 0.5f);
         Play.Wait(3);
         Assert.Equal(1f, score.color.a);
 
         var boat = Play.Game.CurrentPlayer.transform.position.y;
         Object.FindObjectsOfType<Tail>().OrderBy(t => t.transform.position.y).First(t => t.transform.position.y > boat).SpawnAnchors(3);
-        var balance = Named<Text>("BalanceText");
+        var balance = Play.Named<Text>("BalanceText");
         var pop = 1f;
         for (var frame = 0; frame < 600 && Play.Game.CurrentAmountOfCurrency == 25; frame++)
             Engine.Frame();
@@ -92,7 +88,7 @@ public class InterfaceTests
         Play.Game.EndGameAfterDestroy(GameOverReason.CrashedOnCoast);
         Play.Wait(0.5f);
         Assert.Equal(0f, score.color.a);
-        Assert.Equal(1f, Named<Text>("ContinueTitle").color.a);
+        Assert.Equal(1f, Play.Named<Text>("ContinueTitle").color.a);
         Assert.Empty(Play.Errors);
     }
 }

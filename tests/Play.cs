@@ -67,8 +67,11 @@ public static class Play
 
     public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
+    /// <summary>The component on the active object of that name.</summary>
+    public static T Named<T>(string name) where T : Component => Object.FindObjectsOfType<T>().First(c => c.name == name);
+
     /// <summary>The text of the active Text object of that name.</summary>
-    public static string Text(string name) => Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.name == name).text;
+    public static string Text(string name) => Named<UnityEngine.UI.Text>(name).text;
 
     public static GameController Game => GameController.Instance;
 

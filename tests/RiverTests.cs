@@ -53,7 +53,7 @@ public class RiverTests
         Sailing.Until(() => Play.Game.CurrentAmountOfCurrency > 0);
         Assert.Equal(1, Play.Game.CurrentAmountOfCurrency);
         var anchor = Play.Find<GuiFlyingAnchor>();
-        var counter = Object.FindObjectsOfType<RectTransform>().First(t => t.name == "BalanceIcon").position;
+        var counter = Play.Named<RectTransform>("BalanceIcon").position;
         var distance = Vector2.Distance(anchor.transform.position, counter);
         Play.Wait(0.2f);
         Assert.True(Vector2.Distance(anchor.transform.position, counter) < distance / 2);

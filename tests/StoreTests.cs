@@ -146,7 +146,7 @@ public class StoreTests
     {
         Play.Load();
         Play.ToResults();
-        var button = Object.FindObjectsOfType<Button>().First(b => b.name == "FreeAnchors").transform;
+        var button = Play.Named<Button>("FreeAnchors").transform;
         Assert.Equal(180, button.position.x, 0);
 
         Device.Press("FreeAnchors");
