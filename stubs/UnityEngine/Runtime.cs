@@ -119,10 +119,11 @@ namespace UnityEngine
         public static void LogException(Exception exception) => Application.Log(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
     }
 
-    /// <summary>Stand-in: kept in memory for the life of the process.</summary>
+    /// <summary>Stand-in: kept in memory; once given a file (<see cref="UseFile"/>), read from it and written to it by Save.</summary>
     public static class PlayerPrefs
     {
         private static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        private static string file;
 
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
@@ -132,6 +133,31 @@ namespace UnityEngine
         public static void SetString(string key, string value) => values[key] = value;
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteAll() => values.Clear();
+
+        /// <summary>Writes every value to the file, one a line: its type, key and value, escaped.</summary>
+        public static void Save()
+        {
+            if (file == null)
+                return;
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
+            File.WriteAllLines(file, values.Select(p => string.Join("\t", p.Value is int ? "int" : p.Value is float ? "float" : "string",
+                Uri.EscapeDataString(p.Key), Uri.EscapeDataString(Convert.ToString(p.Value, CultureInfo.InvariantCulture)))));
+        }
+
+        /// <summary>Stand-in only: the file the values are kept in between launches, read at once; a missing file is a first launch.</summary>
+        public static void UseFile(string path)
+        {
+            file = path;
+            values.Clear();
+            if (!File.Exists(path))
+                return;
+            foreach (var fields in File.ReadAllLines(path).Select(l => l.Split('\t')).Where(f => f.Length == 3))
+            {
+                var value = Uri.UnescapeDataString(fields[2]);
+                values[Uri.UnescapeDataString(fields[1])] = fields[0] == "int" ? int.Parse(value, CultureInfo.InvariantCulture)
+                    : fields[0] == "float" ? float.Parse(value, CultureInfo.InvariantCulture) : (object)value;
+            }
+        }
     }
 
     public sealed class TextAsset : Object
