@@ -151,7 +151,7 @@ namespace UnityEngine
             values.Clear();
             if (!File.Exists(path))
                 return;
-            foreach (var fields in File.ReadAllLines(path).Select(l => l.Split('\t')).Where(f => f.Length == 3))
+            foreach (var fields in File.ReadAllLines(path).Select(l => l.Split('\t')))
             {
                 var value = Uri.UnescapeDataString(fields[2]);
                 values[Uri.UnescapeDataString(fields[1])] = fields[0] == "int" ? int.Parse(value, CultureInfo.InvariantCulture)
