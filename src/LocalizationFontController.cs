@@ -24,11 +24,15 @@ public class LocalizationFontController : MonoBehaviour
     {
         get
         {
-            // Only the Russian setting selects cyrillicFont. Every other language gets latinFont,
-            // and this getter never returns chineseFont.
+            // The Russian setting selects cyrillicFont and the Chinese one chineseFont. Every other
+            // language gets latinFont.
             if (LocalizationManager.Instance.LocaleValue.Equals("MS_Settings_Languages_russian"))
             {
                 return cyrillicFont;
+            }
+            else if (LocalizationManager.Instance.LocaleValue.Equals("MS_Settings_Languages_chinese"))
+            {
+                return chineseFont;
             }
             else
             {

@@ -8,7 +8,7 @@ using Xunit;
 public class LocalizationTests
 {
     [Fact]
-    public void ScreenTextsComeInTheDeviceLanguage_SelectLanguageChangesEveryTextAndTheFont()
+    public void ScreenTextsComeInTheDeviceLanguage_SelectLanguageChangesEveryTextAndTheFont_ChineseHasItsOwn()
     {
         Play.Load(1, "ru-RU");
         Play.Wait(1);
@@ -25,6 +25,9 @@ public class LocalizationTests
         LocalizationManager.Instance.SelectLanguage("MS_Settings_Languages_russian");
         Assert.Equal(russian, texts.Select(text => text.Target.text));
         Assert.All(texts, text => Assert.Equal("Cyrillic", text.Target.font.name));
+
+        LocalizationManager.Instance.SelectLanguage("MS_Settings_Languages_chinese");
+        Assert.All(texts, text => Assert.Equal("Chinese", text.Target.font.name));
         Assert.Empty(Play.Errors);
     }
 
