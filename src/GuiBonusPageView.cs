@@ -47,8 +47,8 @@ public class GuiBonusPageView : MonoBehaviour {
             GetComponent<Image>().color = unSelectPageColor;
 
             // The bubble is hidden while this last page is selected and shown again when another
-            // page is selected.
-            if (pageNumber == 6 && lastDayRewardBubble != null) {
+            // page is selected, unless day seven is the one to claim now, as in Init.
+            if (pageNumber == 6 && lastDayRewardBubble != null && DailyBonusManager.Instance.CurrentDailyBonusNumber != pageNumber + 1) {
                 lastDayRewardBubble.gameObject.SetActive(true);
             }
         }

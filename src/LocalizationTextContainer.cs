@@ -22,19 +22,19 @@ public class LocalizationTextContainer
             try
             {
                 // Turns a literal backslash-n from the CSV into a real line break. A cell that
-                // fails to read is logged and that locale is left out.
+                // fails to read is logged and that locale gets the not-found text.
                 textLocals.Add(locale.Key, data[locale.Value].Replace(@"\n", '\n'.ToString()));
             }
             catch (Exception e)
             {
                 Debug.LogError("LocalizationText " + textId + "|" + locale.Key + "|" + locale.Value + "|" + data+" Exeption: "+e.Message);
+                textLocals[locale.Key] = "[not_find] " + textId;
             }
         }
     }
 
     public string GetCurrentText ()
     {
-        // The dictionary indexer throws KeyNotFoundException when the current locale was left out.
         return textLocals[LocalizationManager.Instance.Locale];
     }
 }
