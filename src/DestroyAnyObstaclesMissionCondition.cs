@@ -14,4 +14,10 @@ public class DestroyAnyObstaclesMissionCondition : MissionConditionBase
             StatisticManager.OnDestroyedAnyObstacles += CheckoutMission;    
         }
     }
+
+    private void OnDestroy()
+    {
+        StatisticManager.OnDestroyedAnyObstaclesInRow -= CheckoutMission;
+        StatisticManager.OnDestroyedAnyObstacles -= CheckoutMission;
+    }
 }

@@ -24,4 +24,11 @@ public class DestroyObstaclesMissionCondition : MissionConditionBase
 				break;
 		}
 	}
+
+	private void OnDestroy ()
+	{
+		StatisticManager.OnDestroyedLightObstacles -= CheckoutMission;
+		StatisticManager.OnDestroyedMediumObstacles -= CheckoutMission;
+		StatisticManager.OnDestroyedHardObstacles -= CheckoutMission;
+	}
 }

@@ -7,4 +7,9 @@ public class DestroyObstaclesUsingShieldMisiionCondition : MissionConditionBase
 		// Progress comes from barrels destroyed while a shield is active.
 		StatisticManager.OnDestroyBarrelWithShield += CheckoutMission;
     }
+
+	private void OnDestroy ()
+	{
+		StatisticManager.OnDestroyBarrelWithShield -= CheckoutMission;
+	}
 }

@@ -93,10 +93,16 @@ public class GameController : MonoBehaviour
     {
         Application.targetFrameRate = 60;
         Instance = this;
-        // Subscribed once in Awake and never removed here, so closing the police dialog always
+        // Subscribed once in Awake and removed in OnDestroy, so closing the police dialog always
         // clears any police boat.
         GuiPoliceDialog.OnClose += DestroyPoliceBoat;
         CurrentGameStatus = GameStatus.None;
+    }
+    void OnDestroy()
+    {
+        GuiPoliceDialog.OnClose -= DestroyPoliceBoat;
+        BarrelController.OnReturnToPool -= DestroyHand;
+        BarrelController.OnKilled -= DestroyHand;
     }
     void Start()
     {

@@ -7,4 +7,9 @@ public class GetAnchorsMissionCondition : MissionConditionBase
 		// Each anchor count report is checked against conditionCount.
 		StatisticManager.OnGetAnchors += CheckoutMission;
 	}
+
+	private void OnDestroy ()
+	{
+		StatisticManager.OnGetAnchors -= CheckoutMission;
+	}
 }

@@ -7,4 +7,9 @@ public class GetPointsMissionCondition : MissionConditionBase
 		// Every score update checks the score against conditionCount.
 		StatisticManager.OnPointsUpdate += CheckoutMission;
 	}
+
+	private void OnDestroy ()
+	{
+		StatisticManager.OnPointsUpdate -= CheckoutMission;
+	}
 }

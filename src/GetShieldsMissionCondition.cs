@@ -20,4 +20,10 @@ public class GetShieldsMissionCondition : MissionConditionBase
 			StatisticManager.OnGetShieldUsingShield += CheckoutMission;
 		}
 	}
+
+	private void OnDestroy()
+	{
+		StatisticManager.OnGetShields -= CheckoutMission;
+		StatisticManager.OnGetShieldUsingShield -= CheckoutMission;
+	}
 }

@@ -22,8 +22,7 @@ public class GuiButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
 	protected virtual void Awake () { 
 		button = GetComponent<Button>();
 		button.onClick.AddListener(PlaySound);
-        // Static event subscription that is never removed, so the manager keeps a reference to
-        // this button after it is destroyed.
+        // Removed in OnDestroy, so the static event keeps no destroyed button.
         ButtonsManager.OnCanClick += ClickUpdate;
 
         if (targetAnimation == null) {
@@ -37,6 +36,10 @@ public class GuiButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
         if(targetAnimation == null) {
             targetAnimation = button.transform;
         }
+    }
+
+    private void OnDestroy() {
+        ButtonsManager.OnCanClick -= ClickUpdate;
     }
 
     public void PlaySound() {

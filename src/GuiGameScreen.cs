@@ -32,12 +32,17 @@ public class GuiGameScreen : GuiBase {
 	private float cashedOffset;
 
 	private void Awake () {
-		// Static events are subscribed here and no unsubscribe appears in this class.
+		// Static events are subscribed here and removed in OnDestroy.
 		GameController.OnPoliceDialog += ShowPoliceDialog;
 		PlayerController.OnGetAnchorPos += SpawnAnchor;
 		balanceText.UpdateBalance ();
 		balanceText.SetAlpha (0);
 		GameController.Instance.GameEnd.AddListener (StopAll);
+	}
+
+	private void OnDestroy () {
+		GameController.OnPoliceDialog -= ShowPoliceDialog;
+		PlayerController.OnGetAnchorPos -= SpawnAnchor;
 	}
 
 	/// <summary>

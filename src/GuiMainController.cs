@@ -28,6 +28,11 @@ public class GuiMainController : MonoBehaviour
         looseScreen.OnStoreButtonClick += () => looseScreen.OpenOtherScreenAndCloseThis(storeScreen);
     }
 
+    private void OnDestroy()
+    {
+        GuiPoliceDialog.OnClose -= GameController.Instance.ShowLooseScreen;
+    }
+
     public void PlayButton()
     {
         startPanel.SetActive(false);

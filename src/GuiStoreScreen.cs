@@ -23,6 +23,11 @@ public class GuiStoreScreen : GuiBase
         GuiBoat.OnBoatClick += BoatClick;
     }
 
+    private void OnDestroy()
+    {
+        GuiBoat.OnBoatClick -= BoatClick;
+    }
+
     protected override void Start()
     {
         base.Start();

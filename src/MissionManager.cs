@@ -68,6 +68,12 @@ public class MissionManager : MonoBehaviour
         CurrentMission.Init();
     }
 
+    void OnDestroy()
+    {
+        MissionConditionBase.OnMissionDone -= MissionDone;
+        MissionConditionBase.OnMissionClaimed -= MissionClaimed;
+    }
+
     void Start()
     {
         // Start replaces the inspector reference with a scene lookup.

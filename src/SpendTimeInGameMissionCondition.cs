@@ -20,11 +20,18 @@ public class SpendTimeInGameMissionCondition : MissionConditionBase
 
         if (SpendGameTimeInSeconds >= secondsCondition)
         {
+            // Done once: later ticks no longer reach this mission.
+            StatisticManager.OnSecondTick -= ChekoutTimeMission;
             StatisticManager.Instance.ResetStatictic();
             // Finishes after a single run. times is not checked here.
             CurrentTimes++;
             Done();
         }
+    }
+
+    private void OnDestroy()
+    {
+        StatisticManager.OnSecondTick -= ChekoutTimeMission;
     }
 
     private int SpendGameTimeInSeconds

@@ -63,6 +63,18 @@ public class StatisticManager : MonoBehaviour
         PlayerController.OnDestroyBarrelUsingShield += UpdateDestroyedObstaclesWithShield;
         GameController.OnPointsUpdate += UpdatePoints;
     }
+
+    private void OnDestroy()
+    {
+        BarrelController.OnSpawn -= AddBarrel;
+        BarrelController.OnKilled -= UpdateDestroyedBarrels;
+        BarrelController.OnReturnToPool -= RemoveBarrel;
+        PlayerController.OnGetShield -= UpdateShields;
+        PlayerController.OnGetAnchor -= UpdateAnchors;
+        PlayerController.OnGetShieldUsingShield -= UpdateShieldUsingShield;
+        PlayerController.OnDestroyBarrelUsingShield -= UpdateDestroyedObstaclesWithShield;
+        GameController.OnPointsUpdate -= UpdatePoints;
+    }
     
     /// <summary>
     /// Clears the barrel ordering so that IDs and streaks restart from zero on the next run.

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -80,7 +81,7 @@ public class BonusTests
     }
 
     [Fact]
-    public void Missions_PointsMissionDone_PopupShowsIt_NextBecomesCurrent_ClaimIsLogged()
+    public void Missions_PointsMissionDone_PopupShowsIt_NextBecomesCurrent_ClaimIsLogged_AReloadedSceneCountsOnce()
     {
         Play.Load();
         Play.StartRun();
@@ -93,10 +94,24 @@ public class BonusTests
         MissionManager.Instance.GetMissionById(1).Claim();
         Assert.Equal(1, Play.Count("mission_claimed mission_id=1"));
         Assert.Empty(Play.Errors);
+
+        Play.Load();
+        SceneManager.LoadScene(1);
+        Play.StartRun();
+        Play.Wait(10.5f);
+        Assert.Equal(1, Play.Count("mission_completed mission_id=1"));
+        Assert.Equal(2, MissionManager.Instance.CurrentMission.ID);
+        PlayerPrefs.SetInt("CurrentMission", 3);
+        SceneManager.LoadScene(1);
+        Play.StartRun();
+        for (var i = 0; i < 3; i++)
+            Sailing.Break(Sailing.Ahead()[0]);
+        Assert.Equal(1, MissionManager.Instance.CurrentMission.CurrentTimes);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
-    public void Missions_CountTimesTheConditionIsMet_AndInARowOnlyForBarrelsBrokenInOrder()
+    public void Missions_CountTimesTheConditionIsMet_AndInARowOnlyForBarrelsBrokenInOrder_TimeInGameIsDoneOnce()
     {
         Play.Load();
         PlayerPrefs.SetInt("CurrentMission", 3);
@@ -127,6 +142,15 @@ public class BonusTests
         Sailing.Break(Sailing.Ahead().First(b => b != ahead[1]));
         Assert.Equal(5, MissionManager.Instance.CurrentMission.ID);
         Assert.Equal("Break 3 barrels in a row", Play.Text("MissionDescription"));
+
+        PlayerPrefs.SetInt("CurrentMission", 8);
+        PlayerPrefs.SetInt("SpendTimeInGame8", 3598);
+        Play.Relaunch();
+        Play.StartRun();
+        Play.Wait(3);
+        Assert.True(MissionManager.Instance.CurrentMission.IsDone);
+        Play.Wait(3);
+        Assert.Equal(1, MissionManager.Instance.CurrentMission.CurrentTimes);
         Assert.Empty(Play.Errors);
     }
 
