@@ -37,8 +37,18 @@ public class Tail : MonoBehaviour
     {
         // A barrel broken or returned anywhere is forgotten, so a reused one is never hidden by
         // the section that placed it before.
-        BarrelController.OnReturnToPool += barrel => ArrayExtensions.Remove(ref placedBarrels, barrel);
+        BarrelController.OnReturnToPool += ForgetBarrel;
         HideAll();
+    }
+
+    private void OnDestroy()
+    {
+        BarrelController.OnReturnToPool -= ForgetBarrel;
+    }
+
+    private void ForgetBarrel(BarrelController barrel)
+    {
+        ArrayExtensions.Remove(ref placedBarrels, barrel);
     }
 
     /// <summary>
