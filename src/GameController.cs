@@ -87,7 +87,7 @@ public class GameController : MonoBehaviour
     [SerializeField]
     private float timeBeforeStart = 3f;
     public float TimeBeforeStart => timeBeforeStart;
-    private float timer = 3f;
+    private float timeBeforePolice = 3f;
 
     void Awake()
     {
@@ -210,7 +210,7 @@ public class GameController : MonoBehaviour
     {
         if(CurrentGameStatus != GameStatus.Game)
             return;
-        cuTimer = 0;
+        backwardTimer = 0;
         ShowLooseScreen();
         CurrentPlayer.SetUpSpeed(0);
         CurrentGameStatus = GameStatus.NotInGame;
@@ -236,7 +236,7 @@ public class GameController : MonoBehaviour
         CurrentPlayer.TurnOffParticles();
         CurrentPlayer.TurnOffShield();
         CurrentGameStatus = GameStatus.Police;
-        cuTimer = 0;
+        backwardTimer = 0;
         GameStatusChanged.Invoke(CurrentGameStatus);
         AnalyticsManager.Instance.LogGameOver(Mathf.RoundToInt(CurrentAmountOfPoints), GameOverReason.CatchedByPoliceman, CurrentPlayer.CurrentTailName);
     }
@@ -339,13 +339,13 @@ public class GameController : MonoBehaviour
     private TutorialBarrelHandController tutorialHand;
 
     Vector3 prevLoc;
-    float cuTimer = 0;
-    float updateTimer = 0;
+    float backwardTimer = 0;
+    float forwardTimer = 0;
     Vector3 currentVelocity;
     /// <summary>
-    /// Negative y velocity counts as sailing backwards. cuTimer sums backward time and reaching
-    /// timer (3 s) calls the police. After 2 s of continuous forward travel, cuTimer starts
-    /// draining back toward 0.
+    /// Negative y velocity counts as sailing backwards. backwardTimer sums backward time and
+    /// reaching timeBeforePolice (3 s) calls the police. After 2 s of continuous forward travel,
+    /// backwardTimer starts draining back toward 0.
     /// </summary>
     void AnalyzePlayerPosition()
     {
@@ -354,25 +354,25 @@ public class GameController : MonoBehaviour
         currentVelocity = (CurrentPlayer.transform.position - prevLoc) / Time.deltaTime;
         if (currentVelocity.y >= 0)
         {
-            updateTimer += Time.deltaTime;
-            if(updateTimer >= 2 && cuTimer > 0)
+            forwardTimer += Time.deltaTime;
+            if(forwardTimer >= 2 && backwardTimer > 0)
             {
-                cuTimer -= Time.deltaTime;
-                if (cuTimer <= 0)
+                backwardTimer -= Time.deltaTime;
+                if (backwardTimer <= 0)
                 {
-                    updateTimer = 0;
-                    cuTimer = 0;
+                    forwardTimer = 0;
+                    backwardTimer = 0;
                 }
             }
         }
         else
         {
-            updateTimer = 0;
-            cuTimer += Time.deltaTime;
-            if (cuTimer >= timer)
+            forwardTimer = 0;
+            backwardTimer += Time.deltaTime;
+            if (backwardTimer >= timeBeforePolice)
             {
-                updateTimer = 0;
-                cuTimer = 0;
+                forwardTimer = 0;
+                backwardTimer = 0;
                 EndGameWithPolice();
             }
         }

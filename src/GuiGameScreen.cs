@@ -112,9 +112,9 @@ public class GuiGameScreen : GuiBase {
 		return anchor;
 	}
 
-	private void BalanceTextAnimation (GuiFlyingAnchor an) {
+	private void BalanceTextAnimation (GuiFlyingAnchor anchor) {
 		// Unsubscribes so one flight triggers only one counter animation.
-		an.OnFlyEnd -= BalanceTextAnimation;
+		anchor.OnFlyEnd -= BalanceTextAnimation;
 		balanceText.StartAnimation ();
 	}
 }

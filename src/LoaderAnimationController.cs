@@ -40,7 +40,7 @@ public class LoaderAnimationController : MonoBehaviour
     [SerializeField]
     private float waitAlphaDuration = 0.5f;
 
-    private AsyncOperation a;
+    private AsyncOperation loadOperation;
     /// <summary>
     /// Static, so the wait text fades in at most once per app run, even if a loader is created
     /// again.
@@ -57,12 +57,12 @@ public class LoaderAnimationController : MonoBehaviour
 
     private IEnumerator LoadLevel()
     {
-        a = SceneManager.LoadSceneAsync(1);
+        loadOperation = SceneManager.LoadSceneAsync(1);
         // Activation is held back so the loader stays up for at least 3 s of scaled time, even
         // when the scene is ready sooner.
-        a.allowSceneActivation = false;
+        loadOperation.allowSceneActivation = false;
         yield return new WaitForSeconds(3);
-        a.allowSceneActivation = true;
+        loadOperation.allowSceneActivation = true;
     }
 
     private IEnumerator Animate()
@@ -86,29 +86,29 @@ public class LoaderAnimationController : MonoBehaviour
             timer = 0;
             // Each leg starts from the current angles, so a cycle continues where the last one
             // ended.
-            Vector3 dest = wheel.localEulerAngles;
-            Vector3 endPos = wheel.localEulerAngles;
-            endPos.z -= bigRotation;
+            Vector3 startAngles = wheel.localEulerAngles;
+            Vector3 endAngles = wheel.localEulerAngles;
+            endAngles.z -= bigRotation;
             while (timer < bigRotationDuration)
             {
                 yield return null;
                 timer += Time.deltaTime;
                 // Clamping makes the last frame land exactly on the target angle (t = 1).
                 timer = Mathf.Clamp(timer, 0, bigRotationDuration);
-                wheel.eulerAngles = Vector3.Lerp(dest, endPos, timer / bigRotationDuration);
+                wheel.eulerAngles = Vector3.Lerp(startAngles, endAngles, timer / bigRotationDuration);
             }
             // The wait text starts fading in only after the first big turn.
             ShowWaitText();
             timer = 0;
-            dest = wheel.localEulerAngles;
-            endPos = wheel.localEulerAngles;
-            endPos.z += smallRotation;
+            startAngles = wheel.localEulerAngles;
+            endAngles = wheel.localEulerAngles;
+            endAngles.z += smallRotation;
             while (timer < smallRotationDuration)
             {
                 yield return null;
                 timer += Time.deltaTime;
                 timer = Mathf.Clamp(timer, 0, smallRotationDuration);
-                wheel.eulerAngles = Vector3.Lerp(dest, endPos, timer / smallRotationDuration);
+                wheel.eulerAngles = Vector3.Lerp(startAngles, endAngles, timer / smallRotationDuration);
             }
         }
     }

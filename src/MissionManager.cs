@@ -90,9 +90,9 @@ public class MissionManager : MonoBehaviour
 
         mission.IsDone = true;
         // Null means the finished mission was the last one.
-        var buffer = Missions.Next(CurrentMission);
+        var nextMission = Missions.Next(CurrentMission);
         
-        if (buffer != null)
+        if (nextMission != null)
         {
             CurrentMission = Missions.Next(CurrentMission);
             // The next mission subscribes right away. The finished one stays subscribed but is

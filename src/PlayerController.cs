@@ -97,8 +97,8 @@ public class PlayerController : MonoBehaviour
         
         // Puts the boat behind the origin by the distance it covers during the start delay, so it
         // reaches y = 0 when play begins. With speed 5 and a 2 s delay, it starts at y = -10.
-        var zPos = -currentSpeed * gameController.TimeBeforeStart;
-        cachedTransform.position = new Vector2(0, zPos);
+        var yPos = -currentSpeed * gameController.TimeBeforeStart;
+        cachedTransform.position = new Vector2(0, yPos);
         cachedTransform.eulerAngles = Vector3.zero;
         
         TurnOnParticles();

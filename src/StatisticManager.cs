@@ -239,15 +239,15 @@ public class StatisticManager : MonoBehaviour
     private float CalculateDelta()
     {
         float realtimeSinceStartup = Time.realtimeSinceStartup;
-        float num = realtimeSinceStartup - lastRealTime;
-        realTimeErrorAccumulator += Mathf.Max(0f, num);
+        float delta = realtimeSinceStartup - lastRealTime;
+        realTimeErrorAccumulator += Mathf.Max(0f, delta);
         // For example, 0.0166789 s gives 0.01667, and 0.0000089 s stays in the accumulator.
-        num = 1E-05f * (int)(realTimeErrorAccumulator * 100000f);
-        realTimeErrorAccumulator -= num;
-        if (num > 1f) {
-            num = 1f;
+        delta = 1E-05f * (int)(realTimeErrorAccumulator * 100000f);
+        realTimeErrorAccumulator -= delta;
+        if (delta > 1f) {
+            delta = 1f;
         }
         lastRealTime = realtimeSinceStartup;
-        return num;
+        return delta;
     }
 }
