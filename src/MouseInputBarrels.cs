@@ -64,7 +64,7 @@ public class MouseInputBarrels : MonoBehaviour
             // no effect at all.
             if (hits.Length == 0)
             {
-                effectsHolder.StartEffect(EffectType.UserClickOnWater, (Vector2) point);
+                effectsHolder.StartEffect(EffectType.UserClickOnWater, point);
             }
         }
     }

@@ -54,10 +54,9 @@ public class PoliceBoatController : MonoBehaviour
 
     private System.Collections.IEnumerator ReswitchTrailAfterOneFrame()
     {
-        var time = 0.5f;
         trailRenderer.time = 0;
         yield return new WaitForSeconds(0.5f);
-        trailRenderer.time = time;
+        trailRenderer.time = 0.5f;
         trailRenderer.enabled = true;
     }
 

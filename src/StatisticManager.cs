@@ -114,9 +114,7 @@ public class StatisticManager : MonoBehaviour
     {
         if (GameController.Instance.CurrentGameStatus == GameStatus.Game)
         {
-            var deltaTime = CalculateDelta();
-
-            accumulator += deltaTime;
+            accumulator += CalculateDelta();
             
             CheckSecond();
         }
