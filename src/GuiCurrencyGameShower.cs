@@ -60,7 +60,7 @@ public class GuiCurrencyGameShower : GuiBase {
     public void StopAnimation() {
         UpdateBalance();
         StopAllCoroutines();
-        balanceText.transform.localScale = new Vector3(1f, 1f, 1f);
+        balanceText.transform.localScale = new Vector3(minScaleIncrement, minScaleIncrement, minScaleIncrement);
         SetAlpha(1f);
     }
 
@@ -83,7 +83,7 @@ public class GuiCurrencyGameShower : GuiBase {
             yield return null;
             timer += Time.deltaTime;
             timer = Mathf.Clamp(timer, 0f, timeOfAnimation);
-            balanceText.transform.localScale = Vector3.Lerp(balanceText.transform.localScale, new Vector3(1f, 1f, 1f), timer / timeOfAnimation);
+            balanceText.transform.localScale = Vector3.Lerp(balanceText.transform.localScale, new Vector3(minScaleIncrement, minScaleIncrement, minScaleIncrement), timer / timeOfAnimation);
         }
         timer = 0f;
         while (timer < timeOfAnimation) {
