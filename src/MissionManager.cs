@@ -94,7 +94,7 @@ public class MissionManager : MonoBehaviour
         
         if (nextMission != null)
         {
-            CurrentMission = Missions.Next(CurrentMission);
+            CurrentMission = nextMission;
             // The next mission subscribes right away. The finished one stays subscribed but is
             // skipped by IsDone.
             CurrentMission.Init();
